@@ -137,7 +137,7 @@ namespace Survival.Player
 
 		public void OnMaxFPSSliderValueChanged()
 		{
-
+			GetComponent<PlayerConfiguration>().SetConfig("LockFrameRate", ((int)Manager.GetMaximumFPSSlider().value).ToString());
 		}
 
 		public void UpdateHealthBar()
