@@ -30,7 +30,6 @@ namespace Play
         readonly TextWriter m_Out;
         readonly Dictionary<string, GameObject> m_Remotes = new Dictionary<string, GameObject>();
 
-        /// <summary>Builds the scene and plays its first two frames: GameManager joins, then the player starts.</summary>
         public Host(string _playerName, TextWriter _out)
         {
             m_Out = _out;
@@ -63,7 +62,6 @@ namespace Play
 
         static float Number(string _text) { return float.Parse(_text, CultureInfo.InvariantCulture); }
 
-        /// <summary>Keys, buttons and Axis=value pairs held for N frames; keys and buttons count as pressed on the first.</summary>
         void Hold(int _frames, string[] _inputs)
         {
             foreach (string _input in _inputs.Select(_i => _i.Trim()).Where(_i => _i != ""))
@@ -89,7 +87,6 @@ namespace Play
                 PlayerLoop.Frame();
         }
 
-        /// <summary>A button's click, or a slider moved to the value; then one frame.</summary>
         void Click(string _path, string _value)
         {
             GameObject _go = Find(_path);
@@ -100,7 +97,6 @@ namespace Play
             PlayerLoop.Frame();
         }
 
-        /// <summary>Drags a slot's icon to the centre of another UI object, or to the pointer; the drop lands on the topmost raycast target there.</summary>
         void Drag(string _from, string _to)
         {
             GameObject _source = Find(_from);
@@ -119,7 +115,6 @@ namespace Play
             PlayerLoop.Frame();
         }
 
-        /// <summary>Another player joins: its player is created here at a spawn point, owned by it.</summary>
         void Join(string _name)
         {
             var _player = new PhotonPlayer(m_Remotes.Count + 2, _name);
@@ -127,7 +122,6 @@ namespace Play
             PlayerLoop.Frame();
         }
 
-        /// <summary>The newest active object of that name; "a/b" goes on to a child.</summary>
         static GameObject Find(string _path)
         {
             string[] _names = _path.Split('/');
@@ -142,7 +136,6 @@ namespace Play
             return UnityEngine.Object.FindObjectsOfType<PlayerBase>().FirstOrDefault(_player => _player.View.isMine);
         }
 
-        /// <summary>Prints what the screen shows, as text.</summary>
         public void Show()
         {
             UIManager _ui = UnityEngine.Object.FindObjectOfType<UIManager>();

@@ -82,7 +82,6 @@ namespace UnityEngine
             return new Vector3(_r.x, _r.y, _r.z);
         }
 
-        /// <summary>Normalised linear interpolation along the shorter way, t clamped to 0..1.</summary>
         public static Quaternion Lerp(Quaternion _a, Quaternion _b, float _t)
         {
             _t = Mathf.Clamp01(_t);
@@ -93,7 +92,6 @@ namespace UnityEngine
             return new Quaternion(_r.x / _m, _r.y / _m, _r.z / _m, _r.w / _m);
         }
 
-        /// <summary>Angles in degrees, 0 to 360, that Euler turns back into this rotation.</summary>
         public Vector3 eulerAngles
         {
             get
@@ -132,7 +130,6 @@ namespace UnityEngine
         public bool Contains(Vector2 _point) { return _point.x >= x && _point.x < x + width && _point.y >= y && _point.y < y + height; }
     }
 
-    /// <summary>An axis-aligned box.</summary>
     public struct Bounds
     {
         public Vector3 center, size;
@@ -160,7 +157,6 @@ namespace UnityEngine
     {
         static readonly System.Random s_Random = new System.Random();
 
-        /// <summary>An int from min up to, not including, max.</summary>
         public static int Range(int _min, int _max) { return s_Random.Next(_min, _max); }
     }
 }

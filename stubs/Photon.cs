@@ -55,7 +55,6 @@ public class PhotonView : Photon.MonoBehaviour
     public int viewID;
     public PhotonPlayer owner;
 
-    /// <summary>A scene object (no owner) belongs to the master client.</summary>
     public bool isMine { get { return owner == null ? PhotonNetwork.isMasterClient : owner == PhotonNetwork.player; } }
 
     public void RPC(string _methodName, PhotonTargets _target, params object[] _parameters) { PhotonNetwork.Deliver(this, PhotonNetwork.player, _methodName, _parameters); }
@@ -72,7 +71,6 @@ public static class PhotonNetwork
 
     public static bool ConnectUsingSettings(string _gameVersion)
     {
-        Debug.Log("[Photon] Connected, version " + _gameVersion);
         SendCallback("OnJoinedLobby");
         return true;
     }
@@ -80,7 +78,6 @@ public static class PhotonNetwork
     public static bool JoinOrCreateRoom(string _roomName, RoomOptions _options, TypedLobby _lobby)
     {
         inRoom = isMasterClient = true;
-        Debug.Log("[Photon] Joined room " + _roomName);
         SendCallback("OnJoinedRoom");
         return true;
     }
@@ -98,7 +95,7 @@ public static class PhotonNetwork
         return Instantiate(_prefabName, _position, _rotation, player);
     }
 
-    /// <summary>Stand-in only: creates a prefab for its owner, as happens here when any player's Instantiate arrives.</summary>
+    /// <summary>Stand-in only: any player's Instantiate arriving here.</summary>
     public static GameObject Instantiate(string _prefabName, Vector3 _position, Quaternion _rotation, PhotonPlayer _owner)
     {
         var _go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(_prefabName), _position, _rotation, null);
@@ -119,7 +116,7 @@ public static class PhotonNetwork
         }
     }
 
-    /// <summary>Stand-in only: runs an RPC from the sender on the view's object, adding a PhotonMessageInfo where the method takes one.</summary>
+    /// <summary>Stand-in only: an RPC from the sender runs on the view's object.</summary>
     public static void Deliver(PhotonView _view, PhotonPlayer _sender, string _methodName, object[] _parameters)
     {
         _parameters = _parameters ?? new object[0];
@@ -140,7 +137,7 @@ public static class PhotonNetwork
         }
     }
 
-    /// <summary>Stand-in only: a state update from the view's owner reaches OnPhotonSerializeView on its object.</summary>
+    /// <summary>Stand-in only: a state update from the view's owner.</summary>
     public static void Receive(PhotonView _view, params object[] _data)
     {
         var _stream = new PhotonStream(false, _data);

@@ -7,7 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>A box: size about center, in the object's space; its bounds stay axis-aligned.</summary>
     public class Collider : Component
     {
         public bool enabled = true;
@@ -31,16 +30,10 @@ namespace UnityEngine
 
         Vector3 Change(Vector3 _force, ForceMode _mode)
         {
-            switch (_mode)
-            {
-                case ForceMode.Force: return _force * (Time.deltaTime / mass);
-                case ForceMode.Acceleration: return _force * Time.deltaTime;
-                case ForceMode.Impulse: return _force / mass;
-                default: return _force;
-            }
+            return _mode == ForceMode.Impulse ? _force / mass : _mode == ForceMode.Acceleration ? _force * Time.deltaTime
+                : _mode == ForceMode.Force ? _force * (Time.deltaTime / mass) : _force;
         }
 
-        /// <summary>Gravity, the spin cap, then the move; falling stops on the top of a collider below.</summary>
         internal void Step(float _deltaTime)
         {
             if (useGravity) velocity += Physics.gravity * _deltaTime;
@@ -84,7 +77,6 @@ namespace UnityEngine
             return Raycast(_ray.origin, _ray.direction, out _hit, _maxDistance, DefaultRaycastLayers);
         }
 
-        /// <summary>The nearest enabled collider on a layer in the mask; one that holds the origin is passed over.</summary>
         public static bool Raycast(Vector3 _origin, Vector3 _direction, out RaycastHit _hit, float _maxDistance, int _layerMask = DefaultRaycastLayers)
         {
             _hit = default(RaycastHit);
@@ -126,10 +118,8 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
 
-        /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
         public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(_camera => _camera.enabled && _camera.tag == "MainCamera"); } }
 
-        /// <summary>A ray from the camera through a screen pixel, from the vertical field of view.</summary>
         public Ray ScreenPointToRay(Vector3 _position)
         {
             float _tan = MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2f), _aspect = (float)Screen.width / Screen.height;
@@ -140,7 +130,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        /// <summary>The stand-in renderer's own shaders.</summary>
         static readonly string[] s_Names = { "Standard", "Hidden/Post FX/Blit", "Hidden/Post FX/Bloom" };
 
         public static Shader Find(string _name) { return s_Names.Contains(_name) ? new Shader { name = _name } : null; }
@@ -183,7 +172,6 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// <summary>This frame's labels, for the screen print.</summary>
         public static readonly List<string> Labels = new List<string>();
 
         public static void Label(Rect _position, string _text, GUIStyle _style) { Labels.Add(_text); }

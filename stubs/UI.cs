@@ -50,7 +50,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_Value;
         public SliderEvent onValueChanged { get; } = new SliderEvent();
 
-        /// <summary>Setting a new value tells the listeners.</summary>
         public float value
         {
             get { return m_Value; }
@@ -95,7 +94,6 @@ namespace TMPro
         public string text = "";
     }
 
-    /// <summary>While focused it takes the typed text; Return submits and ends the focus.</summary>
     public class TMP_InputField : MonoBehaviour
     {
         public string text = "";

@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52 }
+    public enum HideFlags { DontSave = 52 }
 
     /// <summary>
     /// Base of every engine object. A destroyed object compares equal to null and converts to false.
@@ -58,7 +58,6 @@ namespace UnityEngine
             return _clone;
         }
 
-        /// <summary>Copies the fields that Unity serializes: public or [SerializeField], not readonly, no delegates.</summary>
         static void CopyFields(Object _from, Object _to, Dictionary<Object, Object> _map)
         {
             for (Type _type = _from.GetType(); _type != typeof(Object); _type = _type.BaseType)
@@ -85,7 +84,6 @@ namespace UnityEngine
             return _array;
         }
 
-        /// <summary>Destroys at once: OnDisable runs, and the object then counts as null.</summary>
         public static void Destroy(Object _obj)
         {
             if (!_obj) return;
@@ -93,7 +91,7 @@ namespace UnityEngine
             Component _component = _obj as Component;
             if (!ReferenceEquals(_go, null))
             {
-                _go.Send("OnDisable", true);
+                _go.Send("OnDisable");
                 _go.transform.SetParent(null, false);
                 _go.MarkDestroyed();
             }
@@ -108,7 +106,6 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object _target) { }
 
-        /// <summary>Components of active objects, oldest first.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return GameObject.s_All.Where(_go => _go.activeInHierarchy).SelectMany(_go => _go.m_Components.OfType<T>()).ToArray();
@@ -168,7 +165,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_Components.OfType<T>().FirstOrDefault(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
-        /// <summary>This object and its descendants, depth first, active ones only.</summary>
         public T[] GetComponentsInChildren<T>()
         {
             return Tree().Where(_go => _go.activeInHierarchy).SelectMany(_go => _go.m_Components.OfType<T>()).ToArray();
@@ -182,12 +178,11 @@ namespace UnityEngine
         public void SetActive(bool _value)
         {
             if (m_ActiveSelf == _value) return;
-            if (!_value) Send("OnDisable", true);
+            if (!_value) Send("OnDisable");
             m_ActiveSelf = _value;
             Awaken();
         }
 
-        /// <summary>Calls Awake once on each behaviour of the active part of the tree.</summary>
         internal void Awaken()
         {
             if (!activeInHierarchy) return;
@@ -204,18 +199,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends a message to the enabled behaviours of the tree while it is active.</summary>
-        internal void Send(string _message, bool _tree)
+        internal void Send(string _message)
         {
             if (!activeInHierarchy) return;
-            foreach (GameObject _go in _tree ? Tree().ToArray() : new[] { this })
-            {
-                foreach (MonoBehaviour _behaviour in _go.m_Components.OfType<MonoBehaviour>().ToArray())
-                {
-                    if (_behaviour.enabled)
-                        PlayerLoop.Send(_behaviour, _message);
-                }
-            }
+            foreach (MonoBehaviour _behaviour in GetComponentsInChildren<MonoBehaviour>().Where(_b => _b.enabled))
+                PlayerLoop.Send(_behaviour, _message);
         }
 
         internal void MarkDestroyed()
@@ -260,7 +248,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
     }
 
-    /// <summary>Position and rotation relative to the parent; scale is not modelled.</summary>
     public class Transform : Component, IEnumerable
     {
         [SerializeField] Vector3 m_LocalPosition;
@@ -292,7 +279,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-        /// <summary>Moves in local space.</summary>
         public void Translate(Vector3 _translation) { position += rotation * _translation; }
 
         public void SetParent(Transform _parent) { SetParent(_parent, true); }
@@ -310,7 +296,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A UI transform: position is in screen pixels and rect is relative to it.</summary>
     public class RectTransform : Transform
     {
         public Rect rect;
@@ -345,7 +330,6 @@ namespace UnityEngine
     {
         internal bool m_Awake, m_Started;
 
-        /// <summary>Runs the routine to its first yield now; the player loop resumes it.</summary>
         public Coroutine StartCoroutine(IEnumerator _routine)
         {
             var _coroutine = new Coroutine(this, _routine);
@@ -440,7 +424,6 @@ namespace UnityEngine
             RunCoroutines(true);
         }
 
-        /// <summary>Clears the scene and the engine's state, for a fresh scene in the same process.</summary>
         public static void Reset()
         {
             GameObject.s_All.Clear();
@@ -474,7 +457,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the method of that name that takes these arguments, if the target has one.</summary>
         internal static bool Send(object _target, string _message, params object[] _args)
         {
             string _key = _target.GetType().FullName + "." + _message + "/" + _args.Length;
@@ -506,7 +488,6 @@ namespace UnityEngine
 
     public enum KeyCode { Return, K, UpArrow, DownArrow }
 
-    /// <summary>Input for the current frame, set by the host: held keys and buttons, those pressed this frame, axes, pointer and typed text.</summary>
     public static class Input
     {
         public static readonly HashSet<string> Held = new HashSet<string>(), Pressed = new HashSet<string>();
@@ -535,7 +516,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object _message) { Console.WriteLine(_message); }
-        public static void Log(object _message, Object _context) { Console.WriteLine(_message); }
         public static void LogError(object _message) { Console.WriteLine("Error: " + _message); }
         public static void LogError(object _message, Object _context) { Console.WriteLine("Error: " + _message); }
     }
@@ -553,7 +533,6 @@ namespace UnityEngine
         public static CursorLockMode lockState;
     }
 
-    /// <summary>Kept in memory for the run.</summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, int> s_Ints = new Dictionary<string, int>();
