@@ -32,6 +32,7 @@ public class JobTests
     static PlayerBase Local { get { return Find<PlayerBase>(_p => _p.View.isMine); } }
     static PlayerVitals Vitals { get { return Local.GetComponent<PlayerVitals>(); } }
     static Item Slot(int _id) { return Find<InventoryUI>(_ui => true).Slots[_id].item; }
+    static void Near(Vector3 _expected, Vector3 _actual) { Assert.True(Vector3.Distance(_expected, _actual) < 0.01f, _actual.ToString()); }
     static PlayerBase Remote { get { return Find<PlayerBase>(_p => !_p.View.isMine); } }
 
     // Turns to the helmet, 2 units to the right, and walks 1 unit towards it.
@@ -67,7 +68,7 @@ public class JobTests
         Run("hold 1 Jump", "wait 0.2");
         Assert.True(Local.transform.position.y > 0.3f);
         Run("wait 1", "hold 1 Cancel", "hold 60 Vertical=1, Mouse X=10");
-        Assert.Equal(new Vector3(0f, 0f, 5f).ToString(), Local.transform.position.ToString());
+        Near(new Vector3(0f, 0f, 5f), Local.transform.position);
         Assert.Equal(0f, Local.transform.eulerAngles.y, 3);
     }
 
@@ -110,7 +111,7 @@ public class JobTests
         GameObject _apple = Slot(0).Model;
         Run("click Slot0", "click DropItem", "wait 2");
         Assert.True(_apple.activeSelf);
-        Assert.Equal(new Vector3(0f, 0f, 1f).ToString(), _apple.transform.position.ToString());
+        Near(new Vector3(0f, 0f, 1f), _apple.transform.position);
         Assert.Null(Slot(0));
         Run("hold 2 Interact", "wait 0.1", "click Slot0/Remove");
         Assert.Null(Local.Inventory.InventoryItems[0]);
@@ -141,7 +142,7 @@ public class JobTests
         Assert.Equal(100f, Vitals.currentHunger, 1);
         Assert.True(Local.GetComponent<PlayerMovement>().enabled);
         Run("wait 0.1");
-        Assert.Equal(Vector3.zero.ToString(), Local.transform.position.ToString());
+        Near(Vector3.zero, Local.transform.position);
         Vitals.currentHunger = 0f;
         Run("wait 2");
         Assert.Equal(99f, Vitals.currentHealth, 1);
@@ -198,7 +199,7 @@ public class JobTests
         Run("join Bob", "move Bob 5 0 5", "hold 1 LeftClick");
         Assert.InRange(Remote.transform.position.x, 0.1f, 4f);
         Run("wait 2");
-        Assert.Equal(new Vector3(5f, 0f, 5f).ToString(), Remote.transform.position.ToString());
+        Near(new Vector3(5f, 0f, 5f), Remote.transform.position);
         Assert.Equal(LayerMask.NameToLayer("RemotePlayer"), Remote.gameObject.layer);
         Assert.False(Remote.GetComponent<PlayerShoot>().enabled);
     }
