@@ -166,7 +166,7 @@ namespace Play
                     _line = Invariant($"player {_player.View.owner.NickName} {_go.transform.position} yaw {_go.transform.eulerAngles.y:F1} pitch {(_pitch > 180f ? _pitch - 360f : _pitch):F1} health {_go.GetComponent<PlayerVitals>().currentHealth:F1}");
                 }
                 if (_go.GetComponent<Renderer>() != null)
-                    _line += Invariant($" _MotionAmount {_go.GetComponent<Renderer>().material.GetFloat(Shader.PropertyToID("_MotionAmount")):F2}");
+                    _line += Invariant($" _MotionAmount {_go.GetComponent<Renderer>().material.GetFloat(Shader.PropertyToID("_MotionAmount")) + 0f:F2}");
                 m_Out.WriteLine(_line);
             }
         }
