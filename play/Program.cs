@@ -90,10 +90,11 @@ namespace Play
         void Click(string _path, string _value)
         {
             GameObject _go = Find(_path);
+            Button _button = _go.GetComponentInChildren<Button>();
             if (_value != null)
                 _go.GetComponent<Slider>().value = Number(_value);
-            else if (_go.GetComponentInChildren<Button>().interactable)
-                _go.GetComponentInChildren<Button>().onClick.Invoke();
+            else if (_button.interactable)
+                _button.onClick.Invoke();
             PlayerLoop.Frame();
         }
 

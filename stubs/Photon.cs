@@ -126,14 +126,7 @@ public static class PhotonNetwork
             if (_method == null || !_method.IsDefined(typeof(PunRPC))) continue;
             object[] _args = _method.GetParameters().Select((_p, i) => i >= _parameters.Length ? new PhotonMessageInfo { sender = _sender }
                 : _parameters[i] is IConvertible ? Convert.ChangeType(_parameters[i], _p.ParameterType, CultureInfo.InvariantCulture) : _parameters[i]).ToArray();
-            try
-            {
-                _method.Invoke(_behaviour, _args);
-            }
-            catch (TargetInvocationException _e)
-            {
-                Debug.LogError(_e.InnerException);
-            }
+            PlayerLoop.Invoke(_method, _behaviour, _args);
         }
     }
 

@@ -97,8 +97,8 @@ namespace UnityEngine
             }
             else if (!ReferenceEquals(_component, null))
             {
-                if (_component is MonoBehaviour && ((Behaviour)_component).enabled && _component.gameObject.activeInHierarchy)
-                    PlayerLoop.Send(_component, "OnDisable");
+                if (_component is Behaviour)
+                    ((Behaviour)_component).enabled = false;
                 _component.gameObject.m_Components.Remove(_component);
             }
             _obj.m_Destroyed = true;
@@ -399,7 +399,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         public static void Frame()
         {
@@ -457,9 +457,9 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Send(object _target, string _message, params object[] _args)
+        internal static void Send(object _target, string _message, params object[] _args)
         {
-            string _key = _target.GetType().FullName + "." + _message + "/" + _args.Length;
+            var _key = (_target.GetType(), _message, _args.Length);
             MethodInfo _method;
             if (!s_Methods.TryGetValue(_key, out _method))
             {
@@ -468,7 +468,13 @@ namespace UnityEngine
                         .FirstOrDefault(_m => _m.Name == _message && _m.GetParameters().Length == _args.Length);
                 s_Methods[_key] = _method;
             }
-            if (_method == null) return false;
+            if (_method != null)
+                Invoke(_method, _target, _args);
+        }
+
+        /// <summary>An exception in the game's code is logged and the caller goes on, as in Unity.</summary>
+        internal static void Invoke(MethodInfo _method, object _target, object[] _args)
+        {
             try
             {
                 _method.Invoke(_target, _args);
@@ -477,7 +483,6 @@ namespace UnityEngine
             {
                 Debug.LogError(_e.InnerException);
             }
-            return true;
         }
     }
 
