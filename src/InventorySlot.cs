@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Survival.Management;
 using Survival.Player;
 using UnityEngine;
@@ -22,6 +23,13 @@ public class InventorySlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         get
         {
             return Vector3.zero;
+        }
+    }
+    private Survival.Player.PlayerBase LocalPlayer
+    {
+        get
+        {
+            return FindObjectsOfType<Survival.Player.PlayerBase>().First(_player => _player.photonView.isMine);
         }
     }
     public enum SLOTTYPE { INVENTORY, ARMOUR, HOTBAR }
@@ -69,22 +77,18 @@ public class InventorySlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         {
             if (_player.photonView.isMine)
             {               
-                _player.Inventory.RemoveItem(item, SlotID);
                 _player.Inventory.DropItem(item, SlotID);
+                _player.Inventory.RemoveItem(item, SlotID);
 
                 ClearSlot();
             }
         }
-
-        FindObjectOfType<Survival.Player.PlayerBase>().Inventory.RemoveItem(item, SlotID);
-        FindObjectOfType<Survival.Player.PlayerBase>().Inventory.DropItem(item, SlotID);
-        ClearSlot();
     }
 
     public void SelectItem()
     {
         // Shows the description 150 left of and 50 below the slot.
-        FindObjectOfType<Survival.Player.PlayerUI>().DisplayItemDescription
+        LocalPlayer.GetComponent<Survival.Player.PlayerUI>().DisplayItemDescription
             (item, transform.position + Offset, SlotID);
     }
 
@@ -112,6 +116,7 @@ public class InventorySlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 
     public void OnEndDrag(PointerEventData eventData)
     {
+        icon.raycastTarget = true;
         icon.transform.SetParent(TmpParent);
 
         InventorySlot targetSlot = null;
@@ -126,7 +131,7 @@ public class InventorySlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
             targetSlot = targetItem.transform.parent.parent.GetComponent<InventorySlot>();
         } catch(Exception)
         {
-            FindObjectOfType<Survival.Player.PlayerBase>().Inventory.DropItem(item, SlotID);
+            LocalPlayer.Inventory.DropItem(item, SlotID);
             ResetTransform();
         }
 
@@ -141,11 +146,11 @@ public class InventorySlot : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         {
             // A release on a slot inside any panel moves the item. A release anywhere else drops
             // it.
-            FindObjectOfType<Survival.Player.PlayerBase>().Inventory.MoveItem(item, SlotID, targetSlot.SlotID);
+            LocalPlayer.Inventory.MoveItem(item, SlotID, targetSlot.SlotID);
         }
         else
         {
-            FindObjectOfType<Survival.Player.PlayerBase>().Inventory.DropItem(item, SlotID);
+            LocalPlayer.Inventory.DropItem(item, SlotID);
         }
     }
 

@@ -28,7 +28,7 @@ public class Item : ScriptableObject
     {
         if(IsConsumable)
         {
-            ConsumeItem();
+            ConsumeItem(Inventory);
             Inventory.RemoveItem(this, SlotID);
         } else if(IsArmour)
         {
@@ -36,12 +36,12 @@ public class Item : ScriptableObject
         }
     }
 
-    private void ConsumeItem()
+    private void ConsumeItem(Survival.Player.PlayerInventory Inventory)
     {
         if(IsConsumable)
         {
             // Nourishment 25 raises currentHunger by 25. There is no cap here.
-            FindObjectOfType<PlayerVitals>().currentHunger += Nourishment;
+            Inventory.GetComponent<PlayerVitals>().currentHunger += Nourishment;
         }
     }
 

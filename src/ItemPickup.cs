@@ -28,7 +28,7 @@ public class ItemPickup : Interactable
 
     void PickUp()
     {
-        if(FindObjectOfType<PlayerInventory>().AddItem(item))
+        if(Player.Inventory.AddItem(item))
         {
             item.Model = gameObject;
             // Only the owner sends the RPC, so the object is hidden once on every client.

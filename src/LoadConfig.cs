@@ -51,7 +51,9 @@ public class LoadConfig : MonoBehaviour {
             if (_fileValue.Length <= 1)
                 continue;
 
-            string[] _seperatedValues = _fileValue.Split('=');
+            string[] _seperatedValues = _fileValue.TrimEnd('\r').Split('=');
+            if (_seperatedValues.Length < 2)
+                continue;
 
             //Create a new Object
             Config _configuration = new Config { varName = _seperatedValues[0], value = _seperatedValues[1] };

@@ -29,7 +29,7 @@ public class PlayerVitals : MonoBehaviour
 	{
 		DamageHunger(Time.deltaTime * 0.5f);
 
-        if (Input.GetKey(KeyCode.K))
+        if (Input.GetKey(KeyCode.K) && !IsDead && GetComponent<Survival.Player.PlayerBase>().photonView.isMine)
 		{
             Die();
 		}

@@ -80,6 +80,8 @@ public class JobTests
         Run(WalkOne, "hold 2 Interact");
         Assert.Equal("Helmet", Slot(0).name);
         Assert.False(Slot(0).Model.activeSelf);
+        for (int i = 0; i < 36; i++) Local.Inventory.InventoryItems[i] = Slot(0);
+        Assert.False(Local.Inventory.AddItem(Slot(0)));
     }
 
     [Fact]
@@ -90,6 +92,7 @@ public class JobTests
         Assert.Contains("slot 0 (INVENTORY): Apple", _screen);
         Assert.Contains("description box: Apple | Fills the stomach. [UseItem] [DropItem] [Exit]", _screen);
         Assert.DoesNotContain("description box", Run("click Exit", "show"));
+        Assert.DoesNotContain("description box", Run("click Slot0", "click Slot0", "click Exit", "show"));
     }
 
     [Fact]
@@ -115,6 +118,7 @@ public class JobTests
         Assert.Null(Slot(0));
         Run("hold 2 Interact", "wait 0.1", "click Slot0/Remove");
         Assert.Null(Local.Inventory.InventoryItems[0]);
+        Assert.True(_apple.activeSelf);
     }
 
     [Fact]
@@ -125,6 +129,7 @@ public class JobTests
         Run("drag Slot5 Slot27");
         Assert.Null(Slot(27));
         Assert.Equal("Rock", Slot(5).name);
+        Assert.True(Find<InventoryUI>(_ui => true).Slots[5].icon.raycastTarget);
         GameObject _rock = Slot(5).Model;
         Run("pointer 780 20", "drag Slot5");
         Assert.Null(Slot(5));
@@ -146,6 +151,10 @@ public class JobTests
         Vitals.currentHunger = 0f;
         Run("wait 2");
         Assert.Equal(99f, Vitals.currentHealth, 1);
+        Run("join Bob", "hold 30 K");
+        Assert.False(Remote.GetComponent<PlayerVitals>().IsDead);
+        Run("wait 2.6", WalkOne);
+        Near(new Vector3(0f, 0f, 1f), Local.transform.position);
     }
 
     [Fact]
@@ -235,6 +244,7 @@ public class JobTests
         var _configs = LoadConfig.ParseConfigurations("FieldOfView=1\nSensitivity=2\n\n\r\nLockFrameRate=3");
         Assert.Equal(new[] { "Sensitivity", "LockFrameRate" }, _configs.Select(_c => _c.varName));
         Assert.Empty(LoadConfig.ParseConfigurations(null));
+        Assert.Equal("1", LoadConfig.ParseConfigurations("[Config]\r\nFieldOfView=1\r\nnote\r\n").Single().value);
         string _path = Application.streamingAssetsPath;
         Application.streamingAssetsPath = "jar:file:///game.apk!/assets";
         Assert.Null(LoadConfig.ParseFile("config.txt"));

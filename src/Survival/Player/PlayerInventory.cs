@@ -47,6 +47,7 @@ namespace Survival.Player
 		public bool AddItem(Item item)
 		{
 			int Slot = GetNearestSlot();
+			if (Slot == -1) return false;
 			if (!item.IsDefaultItem)
 			{
 				InventoryItems[Slot] = item;

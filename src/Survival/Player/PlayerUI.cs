@@ -154,7 +154,7 @@ namespace Survival.Player
 					vitals.currentHealth = vitals.MaxHealth;
 				}
 				Manager.GetHealthBar().fillAmount = vitals.currentHealth / vitals.MaxHealth;
-				Mathf.Clamp(vitals.currentHealth, 0, vitals.MaxHealth);
+				vitals.currentHealth = Mathf.Clamp(vitals.currentHealth, 0, vitals.MaxHealth);
 			}
 		}
 
@@ -198,6 +198,7 @@ namespace Survival.Player
 		public void DisplayItemDescription(Item item, Vector2 point, int SlotID)
 		{
 			if (item == null) return;
+			RemoveItemDescription();
 			//Spawn Item Description
 			ItemDescription = Instantiate(Manager.GetItemDescriptionBox(), point, Quaternion.identity, Manager.transform);
 			for (int i = 0; i < ItemDescription.transform.childCount; i++) //Set Item Name and Item Description
