@@ -5,7 +5,7 @@ namespace Survival.Player
 {
 	public class PlayerMovement : Photon.MonoBehaviour
 	{
-		private Rigidbody Rigidbdy;
+		private Rigidbody PlayerRigidbody;
 
 		public Camera MainCamera;
 
@@ -36,7 +36,7 @@ namespace Survival.Player
 		private void Start()
 		{
 			if (!photonView.isMine) return;
-			Rigidbdy = GetComponent<Rigidbody>();
+			PlayerRigidbody = GetComponent<Rigidbody>();
 			MainCamera.gameObject.SetActive(true);
 		}
 
@@ -116,7 +116,7 @@ namespace Survival.Player
 			//Jumping
 			if (Input.GetButtonDown("Jump") && IsGrounded())
 			{
-				Rigidbdy.AddForce(Vector3.up * JumpForce, ForceMode.Impulse);
+				PlayerRigidbody.AddForce(Vector3.up * JumpForce, ForceMode.Impulse);
 			}
 		}
 
