@@ -20,8 +20,7 @@ public class LoadConfig : MonoBehaviour {
         }
         else
         {
-            string dataAsJson = File.ReadAllText(path);
-            return dataAsJson;
+            return File.ReadAllText(path);
         }
     }
 

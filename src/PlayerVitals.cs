@@ -57,8 +57,7 @@ public class PlayerVitals : MonoBehaviour
     {
         //Disable Player
         IsDead = true;
-        int i;
-        for (i = 0; i < ActiveComponents.Length; i++)
+        for (int i = 0; i < ActiveComponents.Length; i++)
         {
             ActiveComponents[i].enabled = false;
         }
@@ -72,11 +71,9 @@ public class PlayerVitals : MonoBehaviour
     public void ResetPlayer()
     {
         IsDead = false;
-        PlayerVitals vitals = GetComponent<PlayerVitals>();
-        vitals.currentHealth = vitals.MaxHealth;
-        vitals.currentHunger = vitals.MaxHunger;
-        int i;
-        for (i = 0; i < ActiveComponents.Length; i++)
+        currentHealth = MaxHealth;
+        currentHunger = MaxHunger;
+        for (int i = 0; i < ActiveComponents.Length; i++)
         {
             ActiveComponents[i].enabled = (WasEnabled != null && i < WasEnabled.Length) ? WasEnabled[i] : (ActiveComponents[i] == true);
         }

@@ -38,7 +38,7 @@ namespace Survival.Player
                     {
                         // Stored in PlayerPrefs so the value persists, then read back and applied.
                         PlayerPrefs.SetInt("FieldOfView", newValue);
-                        GetComponent<PlayerMovement>().MainCamera.fieldOfView = (float)PlayerPrefs.GetInt("FieldOfView");
+                        GetComponent<PlayerMovement>().MainCamera.fieldOfView = PlayerPrefs.GetInt("FieldOfView");
                         break;
                     }
                 case ("Sensitivity"):

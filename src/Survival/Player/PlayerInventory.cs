@@ -93,8 +93,8 @@ namespace Survival.Player
 		public void DropItem(Item item, int _ID)
 		{
 			if (item == null) return;
-			if (GetComponent<PhotonView>().photonView.isMine)
-				item.Model.GetComponent<PhotonView>().photonView.RPC("EnableObject", PhotonTargets.All);
+			if (photonView.isMine)
+				item.Model.GetComponent<PhotonView>().RPC("EnableObject", PhotonTargets.All);
 			else
 				Debug.Log("Error");
 			if (item && item.Model != null)

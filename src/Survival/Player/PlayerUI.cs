@@ -176,8 +176,7 @@ namespace Survival.Player
 				{
 					vitals.currentHunger = vitals.MaxHunger;
 				}
-				float HungerFill = vitals.currentHunger / vitals.MaxHunger;
-				Manager.GetHungerBar().fillAmount = HungerFill;
+				Manager.GetHungerBar().fillAmount = vitals.currentHunger / vitals.MaxHunger;
 			}
 		}
 
