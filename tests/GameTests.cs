@@ -11,15 +11,15 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/jobs.md, played through play/'s scene from the program's start, with a
-/// fresh scene each; then the rules that the jobs rest on.
+/// What a player does, played through play/'s scene from the program's start, with a fresh scene
+/// each; then the rules that the play rests on.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     readonly StringWriter m_Screen = new StringWriter();
     readonly Host m_Host;
 
-    public JobTests() { m_Host = new Host("Alice", m_Screen); }
+    public GameTests() { m_Host = new Host("Alice", m_Screen); }
 
     string Run(params string[] _commands)
     {
@@ -39,7 +39,7 @@ public class JobTests
     const string FaceHelmet = "hold 1 Mouse X=30", WalkOne = "hold 30 Vertical=1";
 
     [Fact]
-    public void J1_JoinAnnouncesThePlayerAndFadesIn()
+    public void JoinAnnouncesThePlayerAndFadesIn()
     {
         string _screen = Run("wait 2", "show");
         Assert.Contains("  [INFO]: Alice has joined the game!", _screen);
@@ -48,7 +48,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_ConfigSetsViewTurnAndFrameRate()
+    public void ConfigSetsViewTurnAndFrameRate()
     {
         Assert.Equal(90f, Local.GetComponent<PlayerMovement>().MainCamera.fieldOfView);
         string _screen = Run("hold 1 Mouse X=10", "wait 2", "show");
@@ -58,7 +58,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_MoveLookAndJump()
+    public void MoveLookAndJump()
     {
         Run("hold 60 Vertical=1");
         Assert.Equal(2f, Local.transform.position.z, 3);
@@ -73,7 +73,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_PickUpOnlyWithinOneUnit()
+    public void PickUpOnlyWithinOneUnit()
     {
         Run(FaceHelmet, "hold 2 Interact");
         Assert.Null(Slot(0));
@@ -85,7 +85,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_InventoryScreenShowsTheItemsDescription()
+    public void InventoryScreenShowsTheItemsDescription()
     {
         Assert.Contains("open menus: InventoryMenu", Run("hold 2 Interact", "hold 1 Inventory", "show"));
         string _screen = Run("click Slot0", "show");
@@ -96,7 +96,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_UseEatsOrEquipsAndArmourLowersDamage()
+    public void UseEatsOrEquipsAndArmourLowersDamage()
     {
         Vitals.currentHunger = 50f;
         Run("hold 2 Interact", "click Slot0", "click UseItem");
@@ -108,7 +108,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_DropReturnsTheItemAndRemoveEmptiesTheSlot()
+    public void DropReturnsTheItemAndRemoveEmptiesTheSlot()
     {
         Run("hold 2 Interact");
         GameObject _apple = Slot(0).Model;
@@ -122,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_DragMovesRefusesArmourSlotsAndDropsOffThePanels()
+    public void DragMovesRefusesArmourSlotsAndDropsOffThePanels()
     {
         Run("hold 1 Mouse X=-30", WalkOne, "hold 2 Interact", "drag Slot0 Slot5");
         Assert.Equal("Rock", Slot(5).name);
@@ -137,7 +137,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_HungerDrainsAndDeathRespawns()
+    public void HungerDrainsAndDeathRespawns()
     {
         Assert.Contains("health bar 1.00, hunger bar 0.95", Run("wait 10", "show"));
         Run("hold 1 K");
@@ -158,7 +158,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_ShootingAnotherPlayerCostsItsOwnerTheDamage()
+    public void ShootingAnotherPlayerCostsItsOwnerTheDamage()
     {
         Run("join Bob", "move Bob 0 0 3", "wait 1", "hold 1 LeftClick");
         Assert.Equal(90f, Remote.GetComponent<PlayerVitals>().currentHealth);
@@ -167,7 +167,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_ChatSendsToEveryClientAndHides()
+    public void ChatSendsToEveryClientAndHides()
     {
         Run("hold 2 Return");
         Assert.Contains("cursor free", Run("show"));
@@ -180,7 +180,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_PauseAndSettingsMenus()
+    public void PauseAndSettingsMenus()
     {
         Assert.Contains("open menus: PauseMenu", Run("hold 1 Cancel", "show"));
         string _screen = Run("click Video", "show");
@@ -195,7 +195,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_LeaveRemovesThePlayerAndLeavesTheRoom()
+    public void LeaveRemovesThePlayerAndLeavesTheRoom()
     {
         Run("hold 1 Cancel", "click Leave");
         Assert.Null(Local);
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_OtherPlayersAreRemoteCopiesThatGlide()
+    public void OtherPlayersAreRemoteCopiesThatGlide()
     {
         Run("join Bob", "move Bob 5 0 5", "hold 1 LeftClick");
         Assert.InRange(Remote.transform.position.x, 0.1f, 4f);
@@ -214,7 +214,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_WheelMotionFollowsTheSpinWithinAQuarter()
+    public void WheelMotionFollowsTheSpinWithinAQuarter()
     {
         Material _material = Find<ExampleWheelController>(_w => true).motionVectorRenderer.material;
         int _motion = Shader.PropertyToID("_MotionAmount");
@@ -226,7 +226,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_MaterialFactoryCachesPerShaderUntilDisposed()
+    public void MaterialFactoryCachesPerShaderUntilDisposed()
     {
         var _factory = new MaterialFactory();
         Material _bloom = _factory.Get("Hidden/Post FX/Bloom");
